@@ -60,6 +60,7 @@ public class LevelMenuManager : MonoBehaviour
 
     public void DisplayMovesCount()
     {
+        _movesCounterText.text = _gm.StepCounter.ToString();
     }
 
     public void FinishLevel()

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -76,6 +77,7 @@ public class GameTests
         Run("click 1");
         Assert.Equal(1, Gm.StepCounter);
         Assert.Equal(1, Gm.getNodeVisitCount(1));
+        Assert.Equal("1", Find("Moves Counter").GetComponent<Text>().text);
 
         Run("wait 0.5");
         Assert.True(Layer(1).GrahpComponent.gameObject.activeSelf);
@@ -85,6 +87,9 @@ public class GameTests
         Assert.Equal(new float[] { 1, 0, 1, 0 }, Enumerable.Range(0, 4).Select(id => Layer(1).GrahpComponent.Nodes[id].GetComponent<Animator>().speed));
         Assert.Equal("ObstacleShow", Layer(1).GetComponentsInChildren<ObstacleScript>()[0].GetComponent<Animator>().state);
         Assert.Equal("ObstacleHide", Layer(0).GetComponentsInChildren<ObstacleScript>()[0].GetComponent<Animator>().state);
+
+        Run("click 2");
+        Assert.Equal("2", Find("Moves Counter").GetComponent<Text>().text);
     }
 
     [Fact]
