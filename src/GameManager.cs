@@ -120,6 +120,7 @@ public class GameManager : MonoBehaviour
 
     void FinishGame()
     {
+        Instantiate(_victorySound);
         _gameState = GameState.FINISHED;
         if (GameStateChanged != null)
         {

@@ -74,7 +74,7 @@ public class LevelMenuManager : MonoBehaviour
     }
     public void BackToMenu()
     {
-        // Build index 0 must hold the main menu. NextLevel returns there too.
+        // Build index 0 must hold the main menu.
         SceneManager.LoadScene(0);
     }
 
@@ -111,6 +111,6 @@ public class LevelMenuManager : MonoBehaviour
 
     public void NextLevel()
     {
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
     }
 }

@@ -136,15 +136,18 @@ public class GameTests
         Assert.Equal(GameManager.GameState.FINISHED, Gm.ActualGameState);
         Assert.Equal(2, Gm.getRank());
         Assert.True(Find("Finished Level").activeSelf);
+        Assert.NotNull(Find("Victory Sound(Clone)"));
         Run("wait 1.2");
         Assert.False(Find("Finish Panel").activeSelf);
         Run("wait 0.3");
         Assert.True(Find("Finish Panel").activeSelf);
-        Run("button BackToMenu");
-        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Run("button NextLevel");
+        Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
 
         Play(2, 1, 2);
         Assert.Equal(GameManager.GameState.FINISHED, Gm.ActualGameState);
+        Run("button BackToMenu");
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]
