@@ -19,11 +19,13 @@ public class MenuManager : MonoBehaviour
     public void GoToLevelSelection()
     {
         _levelSelectionPanel.SetActive(true);
+        _mainMenuPanel.SetActive(false);
     }
 
     public void BackToMainMenu()
     {
         _levelSelectionPanel.SetActive(false);
+        _mainMenuPanel.SetActive(true);
     }
 
     public void PlayLevel(int levelNumber)

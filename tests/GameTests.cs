@@ -56,8 +56,10 @@ public class GameTests
         Assert.False(Find("Level Selection Panel").activeSelf);
         Run("button GoToLevelSelection");
         Assert.True(Find("Level Selection Panel").activeSelf);
+        Assert.False(Find("Main Menu Panel").activeSelf);
         Run("button BackToMainMenu");
         Assert.False(Find("Level Selection Panel").activeSelf);
+        Assert.True(Find("Main Menu Panel").activeSelf);
 
         bool quit = false;
         Action onQuit = () => quit = true;
