@@ -19,7 +19,6 @@ public static class Host
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         KeyCode? key = null;
         int number = 0;
-        float seconds;
         if (words.Length == 2 && words[0] == "click" && int.TryParse(words[1], out number))
         {
             NodeComponent node = Active<NodeComponent>().FirstOrDefault(n => n.Id == number);
@@ -33,7 +32,7 @@ public static class Host
         {
             key = parsed;
         }
-        else if ((words.Length == 2 || words.Length == 3 && int.TryParse(words[2], out number)) && words[0] == "button")
+        else if (words.Length >= 2 && words[0] == "button" && (words.Length == 2 || words.Length == 3 && int.TryParse(words[2], out number)))
         {
             MonoBehaviour menu = Active<MenuManager>().Concat<MonoBehaviour>(Active<LevelMenuManager>()).FirstOrDefault();
             MethodInfo method = menu?.GetType().GetMethod(words[1]);
@@ -44,7 +43,7 @@ public static class Host
             }
             method.Invoke(menu, arguments);
         }
-        else if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], out seconds))
+        else if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], out float seconds))
         {
             for (int frame = 1; frame < seconds * 60; frame++)
             {
