@@ -132,7 +132,7 @@ public static class Scenes
         foreach (LayerComponent layer in layers)
         {
             Set(layer, "_gm", gm);
-            Set(layer.GrahpComponent, "_gm", gm);
+            Set(layer.GraphComponent, "_gm", gm);
         }
         LevelMenuManager menu = managers.AddComponent<LevelMenuManager>();
         Set(menu, "_movesCounterText", movesCounter);

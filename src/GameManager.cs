@@ -198,7 +198,7 @@ public class GameManager : MonoBehaviour
             _player.gameObject.SetActive(false);
             foreach (LayerComponent layer in _layers)
             {
-                layer.GrahpComponent.gameObject.SetActive(false);
+                layer.GraphComponent.gameObject.SetActive(false);
             }
             _explosions.SetActive(true);
             VisitCountExceeded();
@@ -241,7 +241,7 @@ public class GameManager : MonoBehaviour
             _player.gameObject.SetActive(false);
             foreach (LayerComponent layer in _layers)
             {
-                layer.GrahpComponent.gameObject.SetActive(false);
+                layer.GraphComponent.gameObject.SetActive(false);
                 layer.HideObstacles();
             }
             _finishedLevel.SetActive(true);
@@ -309,14 +309,14 @@ public class GameManager : MonoBehaviour
             actualLayerId = (int)_targetPosition.y;
             targetLayer.Show();
             int targetNodeId = (int)_targetPosition.z;
-            targetLayer.GrahpComponent.NodeSelected((int)_targetPosition.z);
+            targetLayer.GraphComponent.NodeSelected((int)_targetPosition.z);
         }
     }
 
     private void MovePlayer(LayerComponent targetLayer, int targetNodeId)
     {
         // Nodes is keyed by node id, so an id missing from the target layer throws.
-        _player.MoveTo(targetLayer.GrahpComponent.Nodes[targetNodeId].gameObject.transform.position);
+        _player.MoveTo(targetLayer.GraphComponent.Nodes[targetNodeId].gameObject.transform.position);
     }
 
     private void DeactivateOldLayer()

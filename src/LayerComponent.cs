@@ -18,7 +18,7 @@ public class LayerComponent : MonoBehaviour
     private ObstacleScript[] _obstacles;
 
     public int Id { get => _id; set => _id = value; }
-    public GraphComponent GrahpComponent { get => _grahpComponent; set => _grahpComponent = value; }
+    public GraphComponent GraphComponent { get => _grahpComponent; set => _grahpComponent = value; }
 
     // Start is called before the first frame update
     void Start()

@@ -82,11 +82,11 @@ public class GameTests
         Assert.Equal("1", Find("Moves Counter").GetComponent<Text>().text);
 
         Run("wait 0.5");
-        Assert.True(Layer(1).GrahpComponent.gameObject.activeSelf);
-        Assert.False(Layer(0).GrahpComponent.gameObject.activeSelf);
+        Assert.True(Layer(1).GraphComponent.gameObject.activeSelf);
+        Assert.False(Layer(0).GraphComponent.gameObject.activeSelf);
         Assert.True(Find("Player").transform.position == new Vector3(4, 0, 0));
         // Node 1 is the active one and node 3 is not its neighbour; node 0, its other neighbour, bounces too.
-        Assert.Equal(new float[] { 1, 0, 1, 0 }, Enumerable.Range(0, 4).Select(id => Layer(1).GrahpComponent.Nodes[id].GetComponent<Animator>().speed));
+        Assert.Equal(new float[] { 1, 0, 1, 0 }, Enumerable.Range(0, 4).Select(id => Layer(1).GraphComponent.Nodes[id].GetComponent<Animator>().speed));
         Assert.Equal("ObstacleShow", Layer(1).GetComponentsInChildren<ObstacleScript>()[0].GetComponent<Animator>().state);
         Assert.Equal("ObstacleHide", Layer(0).GetComponentsInChildren<ObstacleScript>()[0].GetComponent<Animator>().state);
 
@@ -119,7 +119,7 @@ public class GameTests
         Assert.Equal(GameManager.GameState.ENDED, Gm.ActualGameState);
         Assert.True(Find("Explosions").activeSelf);
         Assert.False(Find("Player").activeSelf);
-        Assert.All(new[] { 0, 1 }, id => Assert.False(Layer(id).GrahpComponent.gameObject.activeSelf));
+        Assert.All(new[] { 0, 1 }, id => Assert.False(Layer(id).GraphComponent.gameObject.activeSelf));
         Run("wait 1.2");
         Assert.False(Find("Fail Panel").activeSelf);
         Run("wait 0.3");
