@@ -65,17 +65,17 @@ public class GraphComponent : MonoBehaviour
         foreach (NodeComponent node in Nodes.Values)
         {
             int nodeId = node.Id;
-            // crete edges
+            // create edges
             Node actualNode = _graph.Nodes[nodeId];
-            foreach (var connectednNodeId in actualNode.ConnectedNodes)
+            foreach (var connectedNodeId in actualNode.ConnectedNodes)
             {
 
                 // A pair already in _edges is skipped. A connection to a node missing from the
                 // scene gets its endpoint at the origin and logs an error.
-                if(!_edges.ContainsKey(new Edge(nodeId, connectednNodeId)))
+                if(!_edges.ContainsKey(new Edge(nodeId, connectedNodeId)))
                 {
-                    _edges.Add(new Edge(nodeId, connectednNodeId),
-                    CreateAndSetUpEdge(node.gameObject.transform.position, GetPositionOfNode(connectednNodeId)));
+                    _edges.Add(new Edge(nodeId, connectedNodeId),
+                    CreateAndSetUpEdge(node.gameObject.transform.position, GetPositionOfNode(connectedNodeId)));
                 }
             }
         }
@@ -141,14 +141,14 @@ public class GraphComponent : MonoBehaviour
     {
         NodeComponent actualNode = Nodes[nodeId];
         Node node = _graph.Nodes[nodeId];
-        foreach (var connectednNodeId in node.ConnectedNodes)
+        foreach (var connectedNodeId in node.ConnectedNodes)
         {
-            NodeComponent connectedNodeComp = Nodes[connectednNodeId];
+            NodeComponent connectedNodeComp = Nodes[connectedNodeId];
             connectedNodeComp.Enable();
             EdgeComponent edge = null;
-            if(_edges.ContainsKey(new Edge(nodeId, connectednNodeId)))
+            if(_edges.ContainsKey(new Edge(nodeId, connectedNodeId)))
             {
-                edge = _edges[new Edge(nodeId, connectednNodeId)];
+                edge = _edges[new Edge(nodeId, connectedNodeId)];
             }
             LineRenderer line = edge.GetComponent<LineRenderer>();
             line.SetColors(_edgeEnabledColor, _edgeEnabledColor);
