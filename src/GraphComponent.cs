@@ -84,7 +84,7 @@ public class GraphComponent : MonoBehaviour
     EdgeComponent CreateAndSetUpEdge(Vector3 start, Vector3 end)
     {
         GameObject edge;
-        edge = (GameObject)Instantiate(_edgePrefab, _edgeContainer.transform);
+        edge = Instantiate(_edgePrefab, _edgeContainer.transform);
         LineRenderer lineRenderer = edge.GetComponent<LineRenderer>();
         // World space makes the transform positions line up wherever the edge container sits.
         lineRenderer.useWorldSpace = true;
