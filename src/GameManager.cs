@@ -309,7 +309,7 @@ public class GameManager : MonoBehaviour
             actualLayerId = (int)_targetPosition.y;
             targetLayer.Show();
             int targetNodeId = (int)_targetPosition.z;
-            targetLayer.GraphComponent.NodeSelected((int)_targetPosition.z);
+            targetLayer.GraphComponent.NodeSelected(targetNodeId);
         }
     }
 
