@@ -210,7 +210,7 @@ public class GameManager : MonoBehaviour
     /// The visit and the step are counted when the move starts. The end and finish checks wait
     /// until the player arrives.
     /// </summary>
-    void updateCountAndFinish(int targetNodeId)
+    void updateVisitAndStepCount(int targetNodeId)
     {
         updateNodeVisitCount(targetNodeId);
         stepCount++;
@@ -282,7 +282,7 @@ public class GameManager : MonoBehaviour
         _targetPosition = target;
         LayerComponent targetLayer = _layerMap[(int)target.y];
         MovePlayer(targetLayer, (int)target.z);
-        updateCountAndFinish((int)target.z);
+        updateVisitAndStepCount((int)target.z);
     }
 
 
